@@ -84,11 +84,11 @@ public class enemyGenerator : MonoBehaviour
 			Vector3 orbit;
 			GameObject member;
 			int _max_member =0;
-			// Each cycle adds at most pack enemies and never goes past max_enemies overall. For
-			// example, with pack 4, max 10 and 8 already spawned, only 2 are added.
+			// Each cycle adds at most pack enemies and never goes past max_simultaneous on scene nor
+			// max_enemies overall. For example, with pack 4, max 10 and 8 already spawned, only 2 are added.
 			for (i = spawn_count; i < max_enemies; i++)	//limit spawn to pack and max enemies
 			{
-				if(_max_member < pack)	//handle overflow of pack > max enemies
+				if(_max_member < pack && max_scene + _max_member < max_simultaneous)	//handle overflow of pack > max enemies
 				{
 					// The spawn point is a random offset of up to 0.5 in local units, placed
 					// around the generator.
