@@ -99,7 +99,10 @@ public class RuleTests : Game
 			skeleton.transform.Find("sprite").Find("hitDetector").gameObject.SetActive(true);
 			Play("*2");
 			if (hurt == 1)
+			{
+				Assert.True(hero.transform.Find("ui_group").gameObject.activeSelf);
 				Assert.Equal(0.8f, hero.transform.Find("ui_group").Find("life").localScale.x, 3);
+			}
 		}
 		Assert.False(hero);
 	}
