@@ -67,10 +67,11 @@ namespace UnityEngine
 			Send("Update");
 			Animate();
 			foreach (GameObject o in doomed.ToArray())
+			{
 				foreach (GameObject x in Tree(o))
 					x.destroyed = true;
-			foreach (GameObject o in doomed.ToArray())
 				o.transform.parent = null;
+			}
 			doomed.Clear();
 			if (pendingLevel != null)
 				Build(pendingLevel);

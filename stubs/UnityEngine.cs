@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static Vector3 operator /(Vector3 a, float f) => new Vector3(a.x / f, a.y / f, a.z / f);
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-		public override string ToString() => FormattableString.Invariant($"({x:0.00}, {y:0.00}, {z:0.00})");
 	}
 
 	public struct Quaternion
@@ -138,7 +137,7 @@ namespace UnityEngine
 		public static void Log(object message) => Console.WriteLine(message);
 	}
 
-	public enum KeyCode { None, Return, Escape, Space, A, D, S, W, UpArrow, DownArrow, RightArrow, LeftArrow, LeftControl, LeftAlt, Mouse0, Mouse1 }
+	public enum KeyCode { Return, Escape, Space, A, D, S, W, UpArrow, DownArrow, RightArrow, LeftArrow, LeftControl, LeftAlt, Mouse0, Mouse1 }
 
 	public static class Input
 	{
@@ -252,7 +251,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-		internal virtual Component CopyTo(GameObject owner)
+		internal Component CopyTo(GameObject owner)
 		{
 			Component c = (Component)MemberwiseClone();
 			c.gameObject = owner;
@@ -266,13 +265,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
-
-		internal override Component CopyTo(GameObject owner)
-		{
-			MonoBehaviour b = (MonoBehaviour)base.CopyTo(owner);
-			b.started = false;
-			return b;
-		}
 	}
 
 	public class Transform : Component
@@ -335,13 +327,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material material = new Material();
-
-		internal override Component CopyTo(GameObject owner)
-		{
-			Renderer r = (Renderer)base.CopyTo(owner);
-			r.material = new Material { color = material.color };
-			return r;
-		}
 	}
 
 	public class SpriteRenderer : Renderer
