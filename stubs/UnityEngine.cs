@@ -260,9 +260,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Behaviour : Component { }
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool started;
 	}
@@ -396,7 +394,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class NavMeshAgent : Behaviour
+	public class NavMeshAgent : Component
 	{
 		public float speed = 3.5f;
 		public Vector3 destination { get; private set; }
@@ -421,7 +419,7 @@ namespace UnityEngine
 		public void Stop() => moving = false;
 	}
 
-	public class Camera : Behaviour
+	public class Camera : Component
 	{
 		public float orthographicSize = 5;
 		/// <summary>Host side: the screen's size in pixels.</summary>
