@@ -11,6 +11,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
+		const BindingFlags AnyAccess = BindingFlags.Public | BindingFlags.NonPublic;
 		internal static List<GameObject> roots = new List<GameObject>();
 		internal static List<GameObject> doomed = new List<GameObject>();
 		internal static string pendingLevel;
@@ -58,7 +59,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => !b.started))
 			{
 				b.started = true;
-				Call(b, "Start", BindingFlags.Public | BindingFlags.NonPublic);
+				Call(b, "Start", AnyAccess);
 			}
 			Send("FixedUpdate");
 			foreach (NavMeshAgent agent in Active<NavMeshAgent>())
@@ -98,7 +99,7 @@ namespace UnityEngine
 		static void Send(string message)
 		{
 			foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started))
-				Call(b, message, BindingFlags.Public | BindingFlags.NonPublic);
+				Call(b, message, AnyAccess);
 		}
 
 		static void SendTo(GameObject o, string message, BindingFlags access, params object[] args)
@@ -163,8 +164,8 @@ namespace UnityEngine
 			contacts = now;
 			foreach ((Collider a, Collider b, string message) in messages)
 			{
-				SendTo(a.gameObject, message, BindingFlags.Public | BindingFlags.NonPublic, b);
-				SendTo(b.gameObject, message, BindingFlags.Public | BindingFlags.NonPublic, a);
+				SendTo(a.gameObject, message, AnyAccess, b);
+				SendTo(b.gameObject, message, AnyAccess, a);
 			}
 		}
 
