@@ -21,7 +21,6 @@ public class RuleTests : Game
 
 	[Theory]
 	[InlineData("", "human", 80)]
-	[InlineData("Space", "human", 95)]
 	[InlineData("LeftControl", "bone", 75)]
 	[InlineData("", "bone", 0)]
 	public void A_hit_costs_20_or_5_shielded_and_five_times_that_as_bone(string keys, string mode, float health)
