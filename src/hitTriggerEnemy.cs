@@ -22,7 +22,7 @@ public class hitTriggerEnemy : MonoBehaviour
 					// sprite and hitDetector.
 					playerObject.GetComponent<PlayerController>().hurt(this.transform.parent.parent.position);
 				}
-				else
+				else if(other.transform.parent)
 				{
 					if(other.transform.parent.gameObject.name == "hero")
 					{

@@ -83,7 +83,7 @@ public class RuleTests : Game
 	}
 
 	[Fact]
-	public void An_enemy_hit_detector_kills_an_esqueletus_and_hurts_a_hero_by_20_with_its_bar_showing_until_five_kill_it()
+	public void An_enemy_hit_detector_kills_an_esqueletus_and_hurts_a_hero_by_20_with_its_bar_showing_until_five_kill_it_and_passes_over_the_portal()
 	{
 		GameObject striker = Spawn("esqueletus", 0, -20);
 		Spawn("esqueletus", 0, -20);
@@ -104,5 +104,9 @@ public class RuleTests : Game
 			}
 		}
 		Assert.False(hero);
+		Manager.portal.SetActive(true);
+		Spawn("esqueletus", 0, 7).transform.Find("sprite").Find("hitDetector").gameObject.SetActive(true);
+		Play("*2");
+		Assert.Equal("", errors.ToString());
 	}
 }
