@@ -45,7 +45,7 @@ public class GameManager : MonoBehaviour
 
     public virtual void Start()
     {
-        this.sfx = ((AudioSource)GameObject.Find("Sfx").GetComponent(typeof(AudioSource)));
+        this.sfx = GameObject.Find("Sfx").GetComponent<AudioSource>();
     }
 
     public virtual void Update()
@@ -62,8 +62,8 @@ public class GameManager : MonoBehaviour
         // takes 100 frames.
         if (this.helpOff)
         {
-            var tutorial = ((SpriteRenderer)GameObject.Find("help").GetComponent(typeof(SpriteRenderer)));
-            var logo = ((SpriteRenderer)GameObject.Find("logo").GetComponent(typeof(SpriteRenderer)));
+            var tutorial = GameObject.Find("help").GetComponent<SpriteRenderer>();
+            var logo = GameObject.Find("logo").GetComponent<SpriteRenderer>();
             if (tutorial.color.a > 0)
             {
                 float alpha;
@@ -98,9 +98,9 @@ public class GameManager : MonoBehaviour
                 // example "Lives: " plus 3 gives "Lives: 3".
                 if (!this.end)
                 {
-                    ((TextMesh)this.endScreen.transform.Find("Texts").Find("Text_lives").GetComponent(typeof(TextMesh))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(((TextMesh)this.endScreen.transform.Find("Texts").Find("Text_lives").GetComponent(typeof(TextMesh))).text, (object)this.cont_lives);
-                    ((TextMesh)this.endScreen.transform.Find("Texts").Find("Text_undead").GetComponent(typeof(TextMesh))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(((TextMesh)this.endScreen.transform.Find("Texts").Find("Text_undead").GetComponent(typeof(TextMesh))).text, (object)this.cont_undead);
-                    ((TextMesh)this.endScreen.transform.Find("Texts").Find("Text_souls").GetComponent(typeof(TextMesh))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(((TextMesh)this.endScreen.transform.Find("Texts").Find("Text_souls").GetComponent(typeof(TextMesh))).text, (object)this.cont_souls);
+                    this.endScreen.transform.Find("Texts").Find("Text_lives").GetComponent<TextMesh>().text = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.endScreen.transform.Find("Texts").Find("Text_lives").GetComponent<TextMesh>().text, (object)this.cont_lives);
+                    this.endScreen.transform.Find("Texts").Find("Text_undead").GetComponent<TextMesh>().text = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.endScreen.transform.Find("Texts").Find("Text_undead").GetComponent<TextMesh>().text, (object)this.cont_undead);
+                    this.endScreen.transform.Find("Texts").Find("Text_souls").GetComponent<TextMesh>().text = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.endScreen.transform.Find("Texts").Find("Text_souls").GetComponent<TextMesh>().text, (object)this.cont_souls);
                     this.end = true;
                 }
             }
@@ -115,14 +115,14 @@ public class GameManager : MonoBehaviour
         if (this.changing)
         {
             this.portal.SetActive(false);
-            l = ((Light)GameObject.Find("light").GetComponent(typeof(Light)));
-            if (((PlayerController)this.player_object.GetComponent(typeof(PlayerController))).playerMode == "bone")
+            l = GameObject.Find("light").GetComponent<Light>();
+            if (this.player_object.GetComponent<PlayerController>().playerMode == "bone")
             {
-                player_s = ((SpriteRenderer)this.player_object.transform.Find("sprite_group").Find("Player1_sprite_bone").GetComponent(typeof(SpriteRenderer)));
+                player_s = this.player_object.transform.Find("sprite_group").Find("Player1_sprite_bone").GetComponent<SpriteRenderer>();
             }
             else
             {
-                player_s = ((SpriteRenderer)this.player_object.transform.Find("sprite_group").Find("Player1_sprite").GetComponent(typeof(SpriteRenderer)));
+                player_s = this.player_object.transform.Find("sprite_group").Find("Player1_sprite").GetComponent<SpriteRenderer>();
             }
         }
         // The lerp factor grows with elapsed time, (elapsed / 4) / 80, so at 2 s it is 0.00625 and
@@ -145,7 +145,7 @@ public class GameManager : MonoBehaviour
                     Debug.Log(o.name);
                     if (o.name == "esqueletus")
                     {
-                        (enemy_s = ((SpriteRenderer)o.transform.Find("sprite").GetComponent(typeof(SpriteRenderer)))).color = Color.Lerp(enemy_s.color, new Color(0.060f, 0.3400f, 0.3200f, 0), t);
+                        (enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>()).color = Color.Lerp(enemy_s.color, new Color(0.060f, 0.3400f, 0.3200f, 0), t);
                     }
                 }
             }
@@ -155,7 +155,7 @@ public class GameManager : MonoBehaviour
             {
                 changingToUnderWorld = false;
                 changing = false;
-                ((PlayerController)this.player_object.GetComponent(typeof(PlayerController))).health = 100;
+                this.player_object.GetComponent<PlayerController>().health = 100;
                 pause = false;
                 worldMode = "underworld";
                 {
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour
                     Debug.Log(o.name);
                     if (o.name == "spiritus")
                     {
-                        (enemy_s = ((SpriteRenderer)o.transform.Find("sprite").GetComponent(typeof(SpriteRenderer)))).color = Color.Lerp(enemy_s.color, new Color(1, 1, 1, 0), t);
+                        (enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>()).color = Color.Lerp(enemy_s.color, new Color(1, 1, 1, 0), t);
                     }
                 }
             }
@@ -198,7 +198,7 @@ public class GameManager : MonoBehaviour
                 // the following frames.
                 changingToOverWorld = false;
                 changing = false;
-                ((PlayerController)this.player_object.GetComponent(typeof(PlayerController))).health = 100;
+                this.player_object.GetComponent<PlayerController>().health = 100;
                 player_s.color = new Color(1, 1, 1, 1);
                 pause = false;
                 worldMode = "overworld";
@@ -232,7 +232,7 @@ public class GameManager : MonoBehaviour
                     Debug.Log(o.name);
                     if (o.name == "spiritus")
                     {
-                        (enemy_s = ((SpriteRenderer)o.transform.Find("sprite").GetComponent(typeof(SpriteRenderer)))).color = Color.Lerp(enemy_s.color, new Color(1, 1, 1, 0), t);
+                        (enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>()).color = Color.Lerp(enemy_s.color, new Color(1, 1, 1, 0), t);
                     }
                 }
             }
@@ -240,7 +240,7 @@ public class GameManager : MonoBehaviour
             {
                 resurrecting = false;
                 changing = false;
-                ((PlayerController)this.player_object.GetComponent(typeof(PlayerController))).playerMode = "human";
+                this.player_object.GetComponent<PlayerController>().playerMode = "human";
                 player_s.color = new Color(1, 1, 1, 1);
                 pause = false;
                 worldMode = "overworld";

@@ -33,7 +33,7 @@ public class PlayerController : MonoBehaviour
 
     public virtual void Start()
     {
-        this.character = ((CharacterController)this.GetComponent(typeof(CharacterController)));
+        this.character = this.GetComponent<CharacterController>();
     }
 
     public virtual void Update()
@@ -68,18 +68,18 @@ public class PlayerController : MonoBehaviour
             // frame.
             if (this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.activeSelf)
             {
-                if (((SpriteRenderer)this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent(typeof(SpriteRenderer))).color.a > 0)
+                if (this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color.a > 0)
                 {
                     float alpha;
-                    Color c = ((SpriteRenderer)this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent(typeof(SpriteRenderer))).color;
-                    (c).a = alpha = ((SpriteRenderer)this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent(typeof(SpriteRenderer))).color.a - 0.01f;
-                    Color c2 = ((SpriteRenderer)this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent(typeof(SpriteRenderer))).color = c;
+                    Color c = this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color;
+                    (c).a = alpha = this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color.a - 0.01f;
+                    Color c2 = this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color = c;
                 }
             }
         }
         // When paused, movement, combat, damage and death checks are all skipped; only the feet
         // are hidden.
-        if (!((GameManager)this.gm.GetComponent(typeof(GameManager))).pause)
+        if (!this.gm.GetComponent<GameManager>().pause)
         {
             // Clamps height to at least 0.3 so the player never sinks below the floor.
             if (this.transform.position.y < 0.3f)
@@ -89,7 +89,7 @@ public class PlayerController : MonoBehaviour
                 (v).y = posY = 0.3f;
                 Vector3 v2 = this.transform.position = v;
             }
-            CharacterController controller = (CharacterController)this.GetComponent(typeof(CharacterController));
+            CharacterController controller = this.GetComponent<CharacterController>();
             // Input is read only while grounded; in the air the previous direction is kept and
             // gravity keeps adding to it.
             if (controller.isGrounded)
@@ -110,13 +110,13 @@ public class PlayerController : MonoBehaviour
                     }
                     this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).LookAt(this.moveDirection * 100);
                     this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).rotation = Quaternion.Euler(new Vector3(90, this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).rotation.eulerAngles.y, 0));
-                    if (((GameManager)this.gm.GetComponent(typeof(GameManager))).worldMode == "overworld")
+                    if (this.gm.GetComponent<GameManager>().worldMode == "overworld")
                     {
-                        ((SpriteRenderer)this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).GetComponent(typeof(SpriteRenderer))).color = new Color(0.9000f, 0.9300f, 0.9200f, 1);
+                        this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).GetComponent<SpriteRenderer>().color = new Color(0.9000f, 0.9300f, 0.9200f, 1);
                     }
                     else
                     {
-                        ((SpriteRenderer)this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).GetComponent(typeof(SpriteRenderer))).color = new Color(0.060f, 0.3400f, 0.3200f, 0.5f);
+                        this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).GetComponent<SpriteRenderer>().color = new Color(0.060f, 0.3400f, 0.3200f, 0.5f);
                     }
                 }
                 else
@@ -180,10 +180,10 @@ public class PlayerController : MonoBehaviour
                 Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("dabababa: ", this.hitObject.name));
                 if (this.hitObject.name == "hero")
                 {
-                    (((enemyHeroController)this.hitObject.GetComponent(typeof(enemyHeroController)))).health = (((enemyHeroController)this.hitObject.GetComponent(typeof(enemyHeroController)))).health - 20;
+                    this.hitObject.GetComponent<enemyHeroController>().health = this.hitObject.GetComponent<enemyHeroController>().health - 20;
                     // Killing the "hero" enemy zeroes every skeleton's health, counts a restored
                     // life and returns the player to a full-health human.
-                    if ((((enemyHeroController)this.hitObject.GetComponent(typeof(enemyHeroController)))).health <= 0)
+                    if (this.hitObject.GetComponent<enemyHeroController>().health <= 0)
                     {
                         {
                             GameObject[] enemies = GameObject.FindGameObjectsWithTag("enemy");
@@ -193,18 +193,18 @@ public class PlayerController : MonoBehaviour
                                 GameObject un = enemies[index];
                                 if (un.name == "esqueletus")
                                 {
-                                    (((enemyController)un.GetComponent(typeof(enemyController)))).health = 0;
+                                    un.GetComponent<enemyController>().health = 0;
                                 }
                             }
                         }
-                        (((GameManager)this.gm.GetComponent(typeof(GameManager)))).cont_lives = (((GameManager)this.gm.GetComponent(typeof(GameManager)))).cont_lives + 1;
+                        this.gm.GetComponent<GameManager>().cont_lives = this.gm.GetComponent<GameManager>().cont_lives + 1;
                         this.health = 100;
                         this.playerMode = "human";
                         this.sucking = false;
-                        SpriteRenderer player_s = ((SpriteRenderer)this.transform.Find("sprite_group").Find("Player1_sprite").GetComponent(typeof(SpriteRenderer)));
+                        SpriteRenderer player_s = this.transform.Find("sprite_group").Find("Player1_sprite").GetComponent<SpriteRenderer>();
                         player_s.color = new Color(1, 1, 1, 1);
                         this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.SetActive(true);
-                        SpriteRenderer player_eye = ((SpriteRenderer)this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent(typeof(SpriteRenderer)));
+                        SpriteRenderer player_eye = this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>();
                         player_eye.color = new Color(player_eye.color.r, player_eye.color.g, player_eye.color.b, (float)1);
                     }
                 }
@@ -214,15 +214,15 @@ public class PlayerController : MonoBehaviour
                     // opens the portal.
                     if (this.hitObject.name == "spiritus")
                     {
-                        (((GameManager)this.gm.GetComponent(typeof(GameManager)))).cont_souls = (((GameManager)this.gm.GetComponent(typeof(GameManager)))).cont_souls + 1;
-                        (((enemy2Controller)this.hitObject.GetComponent(typeof(enemy2Controller)))).health = 0;
+                        this.gm.GetComponent<GameManager>().cont_souls = this.gm.GetComponent<GameManager>().cont_souls + 1;
+                        this.hitObject.GetComponent<enemy2Controller>().health = 0;
                         this.sucking = false;
-                        (((GameManager)this.gm.GetComponent(typeof(GameManager)))).showPortal();
+                        this.gm.GetComponent<GameManager>().showPortal();
                     }
                     else
                     {
-                        (((GameManager)this.gm.GetComponent(typeof(GameManager)))).cont_undead = (((GameManager)this.gm.GetComponent(typeof(GameManager)))).cont_undead + 1;
-                        (((enemyController)this.hitObject.GetComponent(typeof(enemyController)))).health = 0;
+                        this.gm.GetComponent<GameManager>().cont_undead = this.gm.GetComponent<GameManager>().cont_undead + 1;
+                        this.hitObject.GetComponent<enemyController>().health = 0;
                     }
                 }
                 this.hitObject = null;
@@ -290,7 +290,7 @@ public class PlayerController : MonoBehaviour
         if (this.shielding)
         {
             this.AddImpact(this.transform.position - from, 20);
-            ((GameManager)this.gm.GetComponent(typeof(GameManager))).playSfx("clang");
+            this.gm.GetComponent<GameManager>().playSfx("clang");
             damage = 5;
             if (this.playerMode == "bone")
             {
@@ -306,7 +306,7 @@ public class PlayerController : MonoBehaviour
                 damage *= 5;
             }
             this.health -= damage;
-            ((GameManager)this.gm.GetComponent(typeof(GameManager))).playSfx("ow");
+            this.gm.GetComponent<GameManager>().playSfx("ow");
         }
     }
 
@@ -321,7 +321,7 @@ public class PlayerController : MonoBehaviour
         this.ui_life_time = Time.time;
         damage = 15;
         this.health -= damage;
-        ((GameManager)this.gm.GetComponent(typeof(GameManager))).playSfx("ow");
+        this.gm.GetComponent<GameManager>().playSfx("ow");
         this.sucking = true;
     }
 
@@ -332,26 +332,26 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public virtual void death()
     {
-        ((GameManager)this.gm.GetComponent(typeof(GameManager))).pause = true;
-        if (this.playerMode == "human" && ((GameManager)this.gm.GetComponent(typeof(GameManager))).worldMode == "overworld")
+        this.gm.GetComponent<GameManager>().pause = true;
+        if (this.playerMode == "human" && this.gm.GetComponent<GameManager>().worldMode == "overworld")
         {
             this.playerMode = "spirit";
-            ((GameManager)this.gm.GetComponent(typeof(GameManager))).goToUnderWorld();
+            this.gm.GetComponent<GameManager>().goToUnderWorld();
         }
         else
         {
-            if (this.playerMode == "spirit" && ((GameManager)this.gm.GetComponent(typeof(GameManager))).worldMode == "underworld")
+            if (this.playerMode == "spirit" && this.gm.GetComponent<GameManager>().worldMode == "underworld")
             {
                 this.playerMode = "bone";
-                ((GameManager)this.gm.GetComponent(typeof(GameManager))).goToOverWorld();
+                this.gm.GetComponent<GameManager>().goToOverWorld();
             }
             else
             {
-                if (this.playerMode == "bone" && ((GameManager)this.gm.GetComponent(typeof(GameManager))).worldMode == "overworld")
+                if (this.playerMode == "bone" && this.gm.GetComponent<GameManager>().worldMode == "overworld")
                 {
-                    ((GameManager)this.gm.GetComponent(typeof(GameManager))).playSfx("croc_cracka");
+                    this.gm.GetComponent<GameManager>().playSfx("croc_cracka");
                     Debug.Log("GAME OVER");
-                    ((GameManager)this.gm.GetComponent(typeof(GameManager))).showEndScreen();
+                    this.gm.GetComponent<GameManager>().showEndScreen();
                 }
             }
         }
@@ -378,17 +378,17 @@ public class PlayerController : MonoBehaviour
         Animator anim = null;
         if (this.playerMode == "bone")
         {
-            (anim = ((Animator)this.transform.Find("sprite_group").Find("Player1_sprite_bone").gameObject.GetComponent(typeof(Animator)))).Play("ely_bone_attack");
+            (anim = this.transform.Find("sprite_group").Find("Player1_sprite_bone").gameObject.GetComponent<Animator>()).Play("ely_bone_attack");
             this.transform.Find("sprite_group").Find("Player1_sprite_bone").Find("attack_fx").gameObject.SetActive(true);
             this.transform.Find("sprite_group").Find("Player1_sprite_bone").Find("hitDetector").gameObject.SetActive(true);
         }
         else
         {
-            (anim = ((Animator)this.transform.Find("sprite_group").Find("Player1_sprite").gameObject.GetComponent(typeof(Animator)))).Play("ely_attack");
+            (anim = this.transform.Find("sprite_group").Find("Player1_sprite").gameObject.GetComponent<Animator>()).Play("ely_attack");
             this.transform.Find("sprite_group").Find("Player1_sprite").Find("attack_fx").gameObject.SetActive(true);
             this.transform.Find("sprite_group").Find("Player1_sprite").Find("hitDetector").gameObject.SetActive(true);
         }
-        ((GameManager)this.gm.GetComponent(typeof(GameManager))).playSfx("blow");
+        this.gm.GetComponent<GameManager>().playSfx("blow");
     }
 
     public virtual void Main()

@@ -29,10 +29,10 @@ public class animEvents : MonoBehaviour
     /// </summary>
     public virtual void boneAttack()
     {
-        Animator anim = ((Animator)((GameObject)this.transform.parent.gameObject).GetComponent(typeof(Animator)));
+        Animator anim = this.transform.parent.gameObject.GetComponent<Animator>();
         anim.Play("bone_attack");
-        (((enemyController)this.transform.parent.parent.GetComponent(typeof(enemyController)))).attacking = true;
-        (((enemyController)this.transform.parent.parent.GetComponent(typeof(enemyController)))).attackTime = Time.time;
+        this.transform.parent.parent.GetComponent<enemyController>().attacking = true;
+        this.transform.parent.parent.GetComponent<enemyController>().attackTime = Time.time;
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ public class animEvents : MonoBehaviour
     /// </summary>
     public virtual void playerStopAttacking()
     {
-        (((PlayerController)((GameObject)GameObject.Find("Player1")).GetComponent(typeof(PlayerController)))).attacking = false;
+        GameObject.Find("Player1").GetComponent<PlayerController>().attacking = false;
     }
 
     public virtual void Main()

@@ -68,7 +68,7 @@ public class enemyHeroController : MonoBehaviour
 			{
 				this.transform.Find("sprite").Find("attack_fx").gameObject.SetActive(true);
 				this.transform.Find("sprite").Find("hitDetector").gameObject.SetActive(true);
-				var ai_skin = (Animator)(this.transform.Find("sprite").gameObject.GetComponent(typeof(Animator))) as Animator;
+				var ai_skin = this.transform.Find("sprite").gameObject.GetComponent<Animator>();
 				ai_skin.Play("ely_attack");
 				attacking = true;
 				attackTime = Time.time;

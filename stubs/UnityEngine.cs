@@ -221,8 +221,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T);
 
 		public static GameObject Find(string name) => Engine.Scene().FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Scene().Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
@@ -248,7 +247,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 
 		internal Component CopyTo(GameObject owner)
