@@ -98,9 +98,9 @@ public class GameManager : MonoBehaviour
                 // example "Lives: " plus 3 gives "Lives: 3".
                 if (!this.end)
                 {
-                    this.endScreen.transform.Find("Texts").Find("Text_lives").GetComponent<TextMesh>().text = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.endScreen.transform.Find("Texts").Find("Text_lives").GetComponent<TextMesh>().text, (object)this.cont_lives);
-                    this.endScreen.transform.Find("Texts").Find("Text_undead").GetComponent<TextMesh>().text = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.endScreen.transform.Find("Texts").Find("Text_undead").GetComponent<TextMesh>().text, (object)this.cont_undead);
-                    this.endScreen.transform.Find("Texts").Find("Text_souls").GetComponent<TextMesh>().text = Boo.Lang.Runtime.RuntimeServices.op_Addition(this.endScreen.transform.Find("Texts").Find("Text_souls").GetComponent<TextMesh>().text, (object)this.cont_souls);
+                    this.endScreen.transform.Find("Texts").Find("Text_lives").GetComponent<TextMesh>().text += this.cont_lives;
+                    this.endScreen.transform.Find("Texts").Find("Text_undead").GetComponent<TextMesh>().text += this.cont_undead;
+                    this.endScreen.transform.Find("Texts").Find("Text_souls").GetComponent<TextMesh>().text += this.cont_souls;
                     this.end = true;
                 }
             }
@@ -265,7 +265,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public virtual void playSfx(string name)
     {
-        this.sfx.PlayOneShot(((AudioClip)Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("Sounds/", name), typeof(AudioClip))));
+        this.sfx.PlayOneShot((AudioClip)Resources.Load("Sounds/" + name, typeof(AudioClip)));
     }
 
     public virtual void showPortal()

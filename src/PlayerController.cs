@@ -99,30 +99,30 @@ public class PlayerController : MonoBehaviour
                 this.moveDirection *= this.speed;
                 if (this.moveDirection.magnitude > 0)
                 {
-                    this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).gameObject.SetActive(true);
+                    this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find(limb).gameObject.SetActive(true);
                     if (this.playerMode == "bone")
                     {
-                        this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find("feet").gameObject.SetActive(false);
+                        this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find("feet").gameObject.SetActive(false);
                     }
                     else
                     {
-                        this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find("bonefeet").gameObject.SetActive(false);
+                        this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find("bonefeet").gameObject.SetActive(false);
                     }
-                    this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).LookAt(this.moveDirection * 100);
-                    this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).rotation = Quaternion.Euler(new Vector3(90, this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).rotation.eulerAngles.y, 0));
+                    this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find(limb).LookAt(this.moveDirection * 100);
+                    this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find(limb).rotation = Quaternion.Euler(new Vector3(90, this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find(limb).rotation.eulerAngles.y, 0));
                     if (this.gm.GetComponent<GameManager>().worldMode == "overworld")
                     {
-                        this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).GetComponent<SpriteRenderer>().color = new Color(0.9000f, 0.9300f, 0.9200f, 1);
+                        this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find(limb).GetComponent<SpriteRenderer>().color = new Color(0.9000f, 0.9300f, 0.9200f, 1);
                     }
                     else
                     {
-                        this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find(limb).GetComponent<SpriteRenderer>().color = new Color(0.060f, 0.3400f, 0.3200f, 0.5f);
+                        this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find(limb).GetComponent<SpriteRenderer>().color = new Color(0.060f, 0.3400f, 0.3200f, 0.5f);
                     }
                 }
                 else
                 {
-                    this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find("feet").gameObject.SetActive(false);
-                    this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find("bonefeet").gameObject.SetActive(false);
+                    this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find("feet").gameObject.SetActive(false);
+                    this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find("bonefeet").gameObject.SetActive(false);
                 }
                 // The aim point is where the mouse ray meets a horizontal plane at the player's
                 // height, so aiming ignores terrain.
@@ -177,7 +177,7 @@ public class PlayerController : MonoBehaviour
             // counts once.
             if (this.swordHit && ((bool)this.hitObject) && this.hitObject.tag == "enemy")
             {
-                Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("dabababa: ", this.hitObject.name));
+                Debug.Log("dabababa: " + this.hitObject.name);
                 if (this.hitObject.name == "hero")
                 {
                     this.hitObject.GetComponent<enemyHeroController>().health = this.hitObject.GetComponent<enemyHeroController>().health - 20;
@@ -262,8 +262,8 @@ public class PlayerController : MonoBehaviour
         }
         else
         {
-            this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find("feet").gameObject.SetActive(false);
-            this.transform.Find("sprite_group").Find(Boo.Lang.Runtime.RuntimeServices.op_Addition("Player1_sprite", suffix)).Find("bonefeet").gameObject.SetActive(false);
+            this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find("feet").gameObject.SetActive(false);
+            this.transform.Find("sprite_group").Find("Player1_sprite" + suffix).Find("bonefeet").gameObject.SetActive(false);
         }
     }
 
