@@ -66,14 +66,12 @@ public class GameManager : MonoBehaviour
             var logo = GameObject.Find("logo").GetComponent<SpriteRenderer>();
             if (tutorial.color.a > 0)
             {
-                float alpha;
                 Color c = tutorial.color;
-                (c).a = alpha = c.a - 0.01f;
-                Color c2 = tutorial.color = c;
-                float alpha2;
-                Color c3 = logo.color;
-                (c3).a = alpha2 = c3.a - 0.01f;
-                Color c4 = logo.color = c3;
+                c.a -= 0.01f;
+                tutorial.color = c;
+                Color c2 = logo.color;
+                c2.a -= 0.01f;
+                logo.color = c2;
             }
         }
         // The end screen fades in at 0.01 alpha per frame; only when fully opaque do the texts
@@ -82,10 +80,9 @@ public class GameManager : MonoBehaviour
         {
             if (this.endScreen.renderer.material.color.a < 1)
             {
-                float alpha3;
-                Color c5 = this.endScreen.renderer.material.color;
-                (c5).a = alpha3 = c5.a + 0.01f;
-                Color c6 = this.endScreen.renderer.material.color = c5;
+                Color c = this.endScreen.renderer.material.color;
+                c.a += 0.01f;
+                this.endScreen.renderer.material.color = c;
             }
             else
             {
@@ -145,7 +142,8 @@ public class GameManager : MonoBehaviour
                     Debug.Log(o.name);
                     if (o.name == "esqueletus")
                     {
-                        (enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>()).color = Color.Lerp(enemy_s.color, new Color(0.060f, 0.3400f, 0.3200f, 0), t);
+                        enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>();
+                        enemy_s.color = Color.Lerp(enemy_s.color, new Color(0.060f, 0.3400f, 0.3200f, 0), t);
                     }
                 }
             }
@@ -188,7 +186,8 @@ public class GameManager : MonoBehaviour
                     Debug.Log(o.name);
                     if (o.name == "spiritus")
                     {
-                        (enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>()).color = Color.Lerp(enemy_s.color, new Color(1, 1, 1, 0), t);
+                        enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>();
+                        enemy_s.color = Color.Lerp(enemy_s.color, new Color(1, 1, 1, 0), t);
                     }
                 }
             }
@@ -232,7 +231,8 @@ public class GameManager : MonoBehaviour
                     Debug.Log(o.name);
                     if (o.name == "spiritus")
                     {
-                        (enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>()).color = Color.Lerp(enemy_s.color, new Color(1, 1, 1, 0), t);
+                        enemy_s = o.transform.Find("sprite").GetComponent<SpriteRenderer>();
+                        enemy_s.color = Color.Lerp(enemy_s.color, new Color(1, 1, 1, 0), t);
                     }
                 }
             }

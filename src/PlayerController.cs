@@ -70,10 +70,9 @@ public class PlayerController : MonoBehaviour
             {
                 if (this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color.a > 0)
                 {
-                    float alpha;
                     Color c = this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color;
-                    (c).a = alpha = this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color.a - 0.01f;
-                    Color c2 = this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color = c;
+                    c.a -= 0.01f;
+                    this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>().color = c;
                 }
             }
         }
@@ -84,10 +83,9 @@ public class PlayerController : MonoBehaviour
             // Clamps height to at least 0.3 so the player never sinks below the floor.
             if (this.transform.position.y < 0.3f)
             {
-                float posY;
                 Vector3 v = this.transform.position;
-                (v).y = posY = 0.3f;
-                Vector3 v2 = this.transform.position = v;
+                v.y = 0.3f;
+                this.transform.position = v;
             }
             CharacterController controller = this.GetComponent<CharacterController>();
             // Input is read only while grounded; in the air the previous direction is kept and
@@ -238,17 +236,15 @@ public class PlayerController : MonoBehaviour
             // clamped to 0.
             if ((this.health / 100) >= 0)
             {
-                float scaleX;
-                Vector3 v3 = this.transform.Find("ui_group").Find("life").localScale;
-                (v3).x = scaleX = this.health / 100;
-                Vector3 v4 = this.transform.Find("ui_group").Find("life").localScale = v3;
+                Vector3 scale = this.transform.Find("ui_group").Find("life").localScale;
+                scale.x = this.health / 100;
+                this.transform.Find("ui_group").Find("life").localScale = scale;
             }
             else
             {
-                float scaleX2;
-                Vector3 v5 = this.transform.Find("ui_group").Find("life").localScale;
-                (v5).x = scaleX2 = 0;
-                Vector3 v6 = this.transform.Find("ui_group").Find("life").localScale = v5;
+                Vector3 scale = this.transform.Find("ui_group").Find("life").localScale;
+                scale.x = 0;
+                this.transform.Find("ui_group").Find("life").localScale = scale;
             }
             // The life bar stays visible for 2 s after the last hit or drain.
             if ((Time.time - this.ui_life_time) > 2)
@@ -375,16 +371,15 @@ public class PlayerController : MonoBehaviour
     {
         this.attackTime = Time.time;
         this.attacking = true;
-        Animator anim = null;
         if (this.playerMode == "bone")
         {
-            (anim = this.transform.Find("sprite_group").Find("Player1_sprite_bone").gameObject.GetComponent<Animator>()).Play("ely_bone_attack");
+            this.transform.Find("sprite_group").Find("Player1_sprite_bone").gameObject.GetComponent<Animator>().Play("ely_bone_attack");
             this.transform.Find("sprite_group").Find("Player1_sprite_bone").Find("attack_fx").gameObject.SetActive(true);
             this.transform.Find("sprite_group").Find("Player1_sprite_bone").Find("hitDetector").gameObject.SetActive(true);
         }
         else
         {
-            (anim = this.transform.Find("sprite_group").Find("Player1_sprite").gameObject.GetComponent<Animator>()).Play("ely_attack");
+            this.transform.Find("sprite_group").Find("Player1_sprite").gameObject.GetComponent<Animator>().Play("ely_attack");
             this.transform.Find("sprite_group").Find("Player1_sprite").Find("attack_fx").gameObject.SetActive(true);
             this.transform.Find("sprite_group").Find("Player1_sprite").Find("hitDetector").gameObject.SetActive(true);
         }
