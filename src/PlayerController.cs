@@ -188,10 +188,10 @@ public class PlayerController : MonoBehaviour
                             int index = 0, count = enemies.Length;
                             for (; index < count; ++index)
                             {
-                                GameObject un = enemies[index];
-                                if (un.name == "esqueletus")
+                                GameObject enemy = enemies[index];
+                                if (enemy.name == "esqueletus")
                                 {
-                                    un.GetComponent<enemyController>().health = 0;
+                                    enemy.GetComponent<enemyController>().health = 0;
                                 }
                             }
                         }

@@ -79,9 +79,9 @@ public class enemy2Controller : MonoBehaviour
 				{
 					gm.GetComponent<GameManager>().playSfx("spiritdeath");
 					this.deathSound = true;
-					GameObject ropiece = (GameObject)Instantiate((GameObject)Resources.Load("Prefabs/healthOrb", typeof(GameObject)), this.transform.position, Quaternion.identity);
+					GameObject orb = (GameObject)Instantiate((GameObject)Resources.Load("Prefabs/healthOrb", typeof(GameObject)), this.transform.position, Quaternion.identity);
 					// The drop is renamed "orb" so other code can find it by name.
-					ropiece.name = "orb";
+					orb.name = "orb";
 					Destroy(this.gameObject);
 				}
 			}

@@ -61,7 +61,7 @@ public class enemyGenerator : MonoBehaviour
 	
 	public virtual void spawn ()
 	{
-		int max_scene  = 0;
+		int on_scene  = 0;
 		int i = 0;
 		//check max simultaneous
 		GameObject[] enemies_all = GameObject.FindGameObjectsWithTag("enemy");
@@ -71,24 +71,24 @@ public class enemyGenerator : MonoBehaviour
 		{
 			if(enemies_all[j].name == enemy_name)
 			{
-				max_scene++;
+				on_scene++;
 			}
-			if(max_scene >= max_simultaneous)
+			if(on_scene >= max_simultaneous)
 			{
 				break;
 			}
 		}
 
-		if(spawn_count < max_enemies && max_scene < max_simultaneous)
+		if(spawn_count < max_enemies && on_scene < max_simultaneous)
 		{
 			Vector3 orbit;
 			GameObject member;
-			int _max_member =0;
+			int pack_members =0;
 			// Each cycle adds at most pack enemies and never goes past max_simultaneous on scene nor
 			// max_enemies overall. For example, with pack 4, max 10 and 8 already spawned, only 2 are added.
 			for (i = spawn_count; i < max_enemies; i++)	//limit spawn to pack and max enemies
 			{
-				if(_max_member < pack && max_scene + _max_member < max_simultaneous)	//handle overflow of pack > max enemies
+				if(pack_members < pack && on_scene + pack_members < max_simultaneous)	//handle overflow of pack > max enemies
 				{
 					// The spawn point is a random offset of up to 0.5 in local units, placed
 					// around the generator.
@@ -98,7 +98,7 @@ public class enemyGenerator : MonoBehaviour
 					// The name is what the on-scene count and other scripts match against.
 					member.name = enemy_name;	//switch to derived enemy name
 					spawn_count++;
-					_max_member++;
+					pack_members++;
 				}
 				else
 				{

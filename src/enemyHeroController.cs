@@ -25,7 +25,7 @@ public class enemyHeroController : MonoBehaviour
 	{
 		if(!(health <= 0) && !gm.GetComponent<GameManager>().pause)
 		{
-			float ptr_distance = Mathf.Abs((GameObject.Find("Player1").transform.position - this.transform.position).magnitude);
+			float player_distance = Mathf.Abs((GameObject.Find("Player1").transform.position - this.transform.position).magnitude);
 			agent.SetDestination(GameObject.Find("Player1").transform.position);
 
 			//find distance to nearest enemy and set destination there
@@ -39,7 +39,7 @@ public class enemyHeroController : MonoBehaviour
 				{
 					enemy_distance = Mathf.Abs((enemy_all[j].transform.position - this.transform.position).magnitude);
 
-					if(enemy_distance < ptr_distance)
+					if(enemy_distance < player_distance)
 					{
 						agent.SetDestination(enemy_all[j].transform.position);
 						break;
@@ -68,8 +68,8 @@ public class enemyHeroController : MonoBehaviour
 			{
 				this.transform.Find("sprite").Find("attack_fx").gameObject.SetActive(true);
 				this.transform.Find("sprite").Find("hitDetector").gameObject.SetActive(true);
-				var ai_skin = this.transform.Find("sprite").gameObject.GetComponent<Animator>();
-				ai_skin.Play("ely_attack");
+				var anim = this.transform.Find("sprite").gameObject.GetComponent<Animator>();
+				anim.Play("ely_attack");
 				attacking = true;
 				attackTime = Time.time;
 				gm.GetComponent<GameManager>().playSfx("blow");
@@ -79,17 +79,17 @@ public class enemyHeroController : MonoBehaviour
 			{
 				float ui_ratio = health / (float)100;
 
-				Vector3 ui_group = this.transform.Find("ui_group").Find("life").localScale;//get child ui life
-				ui_group.x = ui_ratio;//set life ui level
-				this.transform.Find("ui_group").Find("life").localScale = ui_group;//set child ui life
+				Vector3 life_scale = this.transform.Find("ui_group").Find("life").localScale;//get child ui life
+				life_scale.x = ui_ratio;//set life ui level
+				this.transform.Find("ui_group").Find("life").localScale = life_scale;//set child ui life
 			}
 			else
 			{
 				float ui_ratio = (float)0;
 
-				Vector3 ui_group = this.transform.Find("ui_group").Find("life").localScale;//get child ui life
-				ui_group.x = ui_ratio;//set life ui level
-				this.transform.Find("ui_group").Find("life").localScale = ui_group;//set child ui life
+				Vector3 life_scale = this.transform.Find("ui_group").Find("life").localScale;//get child ui life
+				life_scale.x = ui_ratio;//set life ui level
+				this.transform.Find("ui_group").Find("life").localScale = life_scale;//set child ui life
 			}
 
 			// The bar is kept level with the world, whatever way the body turns.
