@@ -173,7 +173,7 @@ public class PlayerController : MonoBehaviour
             }
             // A hit is processed once: hitObject is cleared afterwards, so each detector contact
             // counts once.
-            if (this.swordHit && ((bool)this.hitObject) && this.hitObject.tag == "enemy")
+            if (this.swordHit && this.hitObject && this.hitObject.tag == "enemy")
             {
                 Debug.Log("dabababa: " + this.hitObject.name);
                 if (this.hitObject.name == "hero")
@@ -203,7 +203,7 @@ public class PlayerController : MonoBehaviour
                         player_s.color = new Color(1, 1, 1, 1);
                         this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.SetActive(true);
                         SpriteRenderer player_eye = this.transform.Find("sprite_group").Find("Player1_sprite").Find("evileyes").gameObject.GetComponent<SpriteRenderer>();
-                        player_eye.color = new Color(player_eye.color.r, player_eye.color.g, player_eye.color.b, (float)1);
+                        player_eye.color = new Color(player_eye.color.r, player_eye.color.g, player_eye.color.b, 1);
                     }
                 }
                 else

@@ -69,7 +69,7 @@ public class enemy2Controller : MonoBehaviour
 			{
 				Vector3 destination = agent.destination;
 				this.transform.Find("sprite").LookAt(destination);
-				this.transform.Find("sprite").rotation = Quaternion.Euler(new Vector3(90,this.transform.Find("sprite").rotation.eulerAngles.y,(float)0));
+				this.transform.Find("sprite").rotation = Quaternion.Euler(new Vector3(90,this.transform.Find("sprite").rotation.eulerAngles.y,0));
 			}
 			else
 			{

@@ -67,7 +67,7 @@ public class enemyController : MonoBehaviour
 			{
 				Vector3 destination = agent.destination;
 				this.transform.Find("sprite").LookAt(destination);
-				this.transform.Find("sprite").rotation = Quaternion.Euler(new Vector3(90,this.transform.Find("sprite").rotation.eulerAngles.y,(float)0));
+				this.transform.Find("sprite").rotation = Quaternion.Euler(new Vector3(90,this.transform.Find("sprite").rotation.eulerAngles.y,0));
 			}
 			else
 			{
@@ -75,7 +75,7 @@ public class enemyController : MonoBehaviour
 				// the object is removed.
 				if(!this.deathSound)
 				{
-					if(Random.Range((float)0,1.0f) > 0.5f)
+					if(Random.Range(0.0f,1.0f) > 0.5f)
 					{
 						gm.GetComponent<GameManager>().playSfx("croc_cracka");
 					}

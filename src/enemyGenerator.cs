@@ -94,7 +94,7 @@ public class enemyGenerator : MonoBehaviour
 					// around the generator.
 					orbit = new Vector3(Random.Range(-1.0f,1.0f),Random.Range(-1.0f,1.0f),Random.Range(-1.0f,1.0f));
 					orbit = this.transform.TransformPoint(orbit * 0.5f);
-					member = ((GameObject)(Instantiate(this.enemy_type, orbit, Quaternion.identity))) as GameObject;
+					member = (GameObject)Instantiate(this.enemy_type, orbit, Quaternion.identity);
 					// The name is what the on-scene count and other scripts match against.
 					member.name = enemy_name;	//switch to derived enemy name
 					spawn_count++;

@@ -77,7 +77,7 @@ public class enemyHeroController : MonoBehaviour
 			//-- mock ui life - ui_group fades out on threshhold
 			if(!((health/100) < 0))
 			{
-				float ui_ratio = health / (float)100;
+				float ui_ratio = health / 100;
 
 				Vector3 life_scale = this.transform.Find("ui_group").Find("life").localScale;//get child ui life
 				life_scale.x = ui_ratio;//set life ui level
@@ -85,7 +85,7 @@ public class enemyHeroController : MonoBehaviour
 			}
 			else
 			{
-				float ui_ratio = (float)0;
+				float ui_ratio = 0;
 
 				Vector3 life_scale = this.transform.Find("ui_group").Find("life").localScale;//get child ui life
 				life_scale.x = ui_ratio;//set life ui level
@@ -105,13 +105,13 @@ public class enemyHeroController : MonoBehaviour
 			{
 				Vector3 destination = agent.destination;
 				this.transform.Find("sprite").LookAt(destination);
-				this.transform.Find("sprite").rotation = Quaternion.Euler(new Vector3(90,this.transform.Find("sprite").rotation.eulerAngles.y,(float)0));
+				this.transform.Find("sprite").rotation = Quaternion.Euler(new Vector3(90,this.transform.Find("sprite").rotation.eulerAngles.y,0));
 			}
 			else
 			{
 				if(!this.deathSound)
 				{
-					if(Random.Range((float)0,1.0f) > 0.5f)
+					if(Random.Range(0.0f,1.0f) > 0.5f)
 					{
 						gm.GetComponent<GameManager>().playSfx("croc_cracka");
 					}
