@@ -305,8 +305,4 @@ public class GameManager : MonoBehaviour
         this.changing = true;
         this.startTime = Time.time;
     }
-
-    public virtual void Main()
-    {
-    }
 }

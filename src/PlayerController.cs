@@ -385,8 +385,4 @@ public class PlayerController : MonoBehaviour
         }
         this.gm.GetComponent<GameManager>().playSfx("blow");
     }
-
-    public virtual void Main()
-    {
-    }
 }

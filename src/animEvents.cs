@@ -42,8 +42,4 @@ public class animEvents : MonoBehaviour
     {
         GameObject.Find("Player1").GetComponent<PlayerController>().attacking = false;
     }
-
-    public virtual void Main()
-    {
-    }
 }
