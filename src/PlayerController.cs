@@ -178,7 +178,7 @@ public class PlayerController : MonoBehaviour
                 Debug.Log("dabababa: " + this.hitObject.name);
                 if (this.hitObject.name == "hero")
                 {
-                    this.hitObject.GetComponent<enemyHeroController>().health = this.hitObject.GetComponent<enemyHeroController>().health - 20;
+                    this.hitObject.GetComponent<enemyHeroController>().health -= 20;
                     // Killing the "hero" enemy zeroes every skeleton's health, counts a restored
                     // life and returns the player to a full-health human.
                     if (this.hitObject.GetComponent<enemyHeroController>().health <= 0)
@@ -195,7 +195,7 @@ public class PlayerController : MonoBehaviour
                                 }
                             }
                         }
-                        this.gm.GetComponent<GameManager>().cont_lives = this.gm.GetComponent<GameManager>().cont_lives + 1;
+                        this.gm.GetComponent<GameManager>().cont_lives += 1;
                         this.health = 100;
                         this.playerMode = "human";
                         this.sucking = false;
@@ -212,14 +212,14 @@ public class PlayerController : MonoBehaviour
                     // opens the portal.
                     if (this.hitObject.name == "spiritus")
                     {
-                        this.gm.GetComponent<GameManager>().cont_souls = this.gm.GetComponent<GameManager>().cont_souls + 1;
+                        this.gm.GetComponent<GameManager>().cont_souls += 1;
                         this.hitObject.GetComponent<enemy2Controller>().health = 0;
                         this.sucking = false;
                         this.gm.GetComponent<GameManager>().showPortal();
                     }
                     else
                     {
-                        this.gm.GetComponent<GameManager>().cont_undead = this.gm.GetComponent<GameManager>().cont_undead + 1;
+                        this.gm.GetComponent<GameManager>().cont_undead += 1;
                         this.hitObject.GetComponent<enemyController>().health = 0;
                     }
                 }
